@@ -7,12 +7,29 @@ using Xunit;
 
 namespace VrisLightEdition.Tests
 {
-    public class ProgramTests
+    // Starts stubs/web, the stand-in for weatherstack and api.mathjs.org, on the port of the tests' http_proxy.
+    public class WebStandIn : IDisposable
+    {
+        Process server = Process.Start(new ProcessStartInfo("node", "server.js") { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/web"), EnvironmentVariables = { ["PORT"] = "8199" } });
+
+        public WebStandIn()
+        {
+            server.StandardOutput.ReadLine();
+        }
+
+        public void Dispose()
+        {
+            server.Kill();
+        }
+    }
+
+    public class ProgramTests : IClassFixture<WebStandIn>
     {
         // Runs `mono VrisLightEdition.exe` in its folder, types the lines and returns what it printed by the time `until` is printed.
         static string run(string typed, string until, string speechInput = null)
         {
             var startInfo = new ProcessStartInfo("mono", "VrisLightEdition.exe") { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory };
+            startInfo.EnvironmentVariables["http_proxy"] = "http://127.0.0.1:8199";
             if (speechInput != null)
             {
                 startInfo.EnvironmentVariables["SPEECH_INPUT"] = speechInput;
@@ -57,6 +74,28 @@ namespace VrisLightEdition.Tests
             var output = run("", "stopping music", heard);
             Assert.Contains("You> stop music" + Environment.NewLine + "stopping music", output);
             Assert.DoesNotContain("door", output);
+        }
+
+        [Fact]
+        public void weatherGivesCairosWeather()
+        {
+            var output = run("what is the weather like\n", "in cairo");
+            Assert.Contains("tempreture is 24 and it feels like 25 while the wind speed is 13 kilometers per hour in cairo", output);
+        }
+
+        [Fact]
+        public void goodMorningGivesTheTimeAndCairosWeather()
+        {
+            var output = run("gm\n", "kilometers per hour");
+            Assert.Contains("Good morning sir,its " + DateTime.Now.ToString("d"), output);
+            Assert.Contains("is24 and it feels like 25 while the wind speed is 13 kilometers per hour", output);
+        }
+
+        [Fact]
+        public void calculateAnswersWithTheValue()
+        {
+            var output = run("calculate 2+3*4\n4 sqrt(16)/8\n", "0.5");
+            Assert.Contains(Environment.NewLine + "14" + Environment.NewLine + "0.5", output);
         }
     }
 }
