@@ -59,6 +59,17 @@ namespace VrisLightEdition
             }
             return false;
         }
+        public static void openInBrowser(string url)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                System.Diagnostics.Process.Start("xdg-open", url);
+            }
+            else
+            {
+                System.Diagnostics.Process.Start(url);
+            }
+        }
         public static string getoutput(string input)
         {
             string[] spl = input.Split(' ');
@@ -68,14 +79,14 @@ namespace VrisLightEdition
             {
                 var answer = spl.ToList();
                 var trial = String.Join(" ", answer.ToArray());
-                System.Diagnostics.Process.Start("https://www.google.com/search?q="+System.Web.HttpUtility.UrlEncode(trial));
+                openInBrowser("https://www.google.com/search?q="+System.Web.HttpUtility.UrlEncode(trial));
                 return "here are the results i found";
             }else if(spl[0]=="google" | spl[0] == "2")
             {
                 var answer = spl.ToList();
                 answer.RemoveAt(0);
                 var trial = String.Join(" ", answer.ToArray());
-                System.Diagnostics.Process.Start("https://www.google.com/search?q=" + System.Web.HttpUtility.UrlEncode(trial));
+                openInBrowser("https://www.google.com/search?q=" + System.Web.HttpUtility.UrlEncode(trial));
                 return "opened google for you sir";
             }else if(spl[0]=="hi" | spl[0] == "hello" | spl[0] == "good" | spl[0] == "good")
             {    
@@ -101,7 +112,7 @@ namespace VrisLightEdition
                 answer.RemoveAt(0);
                 answer.RemoveAt(0);
                 var trial = string.Join(" ", answer.ToArray());
-                System.Diagnostics.Process.Start("https://www.facebook.com/search/top/?q=" + System.Web.HttpUtility.UrlEncode(trial));
+                openInBrowser("https://www.facebook.com/search/top/?q=" + System.Web.HttpUtility.UrlEncode(trial));
                 return "opened facebook for you cheif";
             }else if(spl.Length> 1)
             {
@@ -110,7 +121,7 @@ namespace VrisLightEdition
                     var answer = spl.ToList();
                     answer.RemoveAt(0);
                     var trial = String.Join(" ", answer.ToArray());
-                    System.Diagnostics.Process.Start("https://www.facebook.com/search/top/?q=" + System.Web.HttpUtility.UrlEncode(trial));
+                    openInBrowser("https://www.facebook.com/search/top/?q=" + System.Web.HttpUtility.UrlEncode(trial));
                     return "opened facebook for you cheif";
                 }
                 else if (spl[0] == "play" & spl[1] == "music" | spl[0]=="6")
@@ -137,7 +148,7 @@ namespace VrisLightEdition
                 {
                     var answer = spl.ToList();
                     var trial = String.Join(" ", answer.ToArray());
-                    System.Diagnostics.Process.Start("https://www.google.com/search?q=" + System.Web.HttpUtility.UrlEncode(trial));
+                    openInBrowser("https://www.google.com/search?q=" + System.Web.HttpUtility.UrlEncode(trial));
                     return "here are the results i found";
                 }
             }
@@ -145,7 +156,7 @@ namespace VrisLightEdition
             {
                 var answer = spl.ToList();
                 var trial = String.Join(" ", answer.ToArray());
-                System.Diagnostics.Process.Start("https://www.google.com/search?q=" + System.Web.HttpUtility.UrlEncode(trial));
+                openInBrowser("https://www.google.com/search?q=" + System.Web.HttpUtility.UrlEncode(trial));
                 return "here are the results i found";
             }
         }

@@ -30,6 +30,7 @@ namespace VrisLightEdition.Tests
         {
             var startInfo = new ProcessStartInfo("mono", "VrisLightEdition.exe") { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory };
             startInfo.EnvironmentVariables["http_proxy"] = "http://127.0.0.1:8199";
+            startInfo.EnvironmentVariables["BROWSER"] = "echo";
             if (speechInput != null)
             {
                 startInfo.EnvironmentVariables["SPEECH_INPUT"] = speechInput;
@@ -43,7 +44,7 @@ namespace VrisLightEdition.Tests
                     lock (output)
                     {
                         output.AppendLine(e.Data);
-                        if (output.ToString().Contains(until))
+                        if (e.Data == null || output.ToString().Contains(until))
                         {
                             printed.Set();
                         }
@@ -96,6 +97,32 @@ namespace VrisLightEdition.Tests
         {
             var output = run("calculate 2+3*4\n4 sqrt(16)/8\n", "0.5");
             Assert.Contains(Environment.NewLine + "14" + Environment.NewLine + "0.5", output);
+        }
+
+        [Fact]
+        public void searchAndLinesNoRuleTakesOpenAGoogleSearchForTheWholeLine()
+        {
+            var output = run("search the news\npurple elephants\n\nhi\n", "how can I help?");
+            Assert.Contains("https://www.google.com/search?q=search+the+news", output);
+            Assert.Contains("https://www.google.com/search?q=purple+elephants", output);
+            Assert.Contains("https://www.google.com/search?q=" + Environment.NewLine, output);
+            Assert.Contains("here are the results i found", output);
+        }
+
+        [Fact]
+        public void googleSearchesForTheWordsAfterIt()
+        {
+            var output = run("google mono project\n2 cats\n", "opened google for you sir");
+            Assert.Contains("https://www.google.com/search?q=mono+project", output);
+            Assert.Contains("https://www.google.com/search?q=cats" + Environment.NewLine, output);
+        }
+
+        [Fact]
+        public void whoIsAndFiveSearchFacebook()
+        {
+            var output = run("who is ada lovelace\n5 x grace hopper\n", "opened facebook for you cheif");
+            Assert.Contains("https://www.facebook.com/search/top/?q=is+ada+lovelace", output);
+            Assert.Contains("https://www.facebook.com/search/top/?q=grace+hopper", output);
         }
     }
 }
