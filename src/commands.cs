@@ -6,6 +6,8 @@ namespace VrisLightEdition
 {
     class commands
     {
+        static System.Media.SoundPlayer player = new System.Media.SoundPlayer(@"./melody-of-nature-main-6672 (online-audio-converter.com).wav");
+        static System.Media.SoundPlayer playermission = new System.Media.SoundPlayer(@"./Mission_ Impossible Fallout Theme Extended by Lorne Balfe_160k (online-audio-converter.com).wav");
         public static string sortIntoTopics(string input)
         {
             if (doesContainThisWord("weather",input))
@@ -73,8 +75,6 @@ namespace VrisLightEdition
         public static string getoutput(string input)
         {
             string[] spl = input.Split(' ');
-            System.Media.SoundPlayer player = new System.Media.SoundPlayer(@"./melody-of-nature-main-6672 (online-audio-converter.com).wav");
-            System.Media.SoundPlayer playermission = new System.Media.SoundPlayer(@"./Mission_ Impossible Fallout Theme Extended by Lorne Balfe_160k (online-audio-converter.com).wav");
             if (spl[0] == "search" | spl[0]=="1")
             {
                 var answer = spl.ToList();

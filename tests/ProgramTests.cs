@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using Xunit;
@@ -25,8 +26,9 @@ namespace VrisLightEdition.Tests
 
     public class ProgramTests : IClassFixture<WebStandIn>
     {
-        // Runs `mono VrisLightEdition.exe` in its folder, types the lines and returns what it printed by the time `until` is printed.
-        static string run(string typed, string until, string speechInput = null)
+        // Runs `mono VrisLightEdition.exe` in its folder, types the lines and returns what it printed by the time `until` is printed,
+        // after handing the running program to whileRunning.
+        static string run(string typed, string until, string speechInput = null, Action<Process> whileRunning = null)
         {
             var startInfo = new ProcessStartInfo("mono", "VrisLightEdition.exe") { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory };
             startInfo.EnvironmentVariables["http_proxy"] = "http://127.0.0.1:8199";
@@ -53,6 +55,7 @@ namespace VrisLightEdition.Tests
                 program.BeginOutputReadLine();
                 program.StandardInput.Write(typed);
                 printed.Wait(TimeSpan.FromSeconds(30));
+                whileRunning?.Invoke(program);
                 program.StandardInput.Close();
                 program.WaitForExit();
                 return output.ToString();
@@ -123,6 +126,20 @@ namespace VrisLightEdition.Tests
             var output = run("who is ada lovelace\n5 x grace hopper\n", "opened facebook for you cheif");
             Assert.Contains("https://www.facebook.com/search/top/?q=is+ada+lovelace", output);
             Assert.Contains("https://www.facebook.com/search/top/?q=grace+hopper", output);
+        }
+
+        [Fact]
+        public void stopReachesThePlayingMusicAndTheme()
+        {
+            var output = run("play music\nstop music\nplay mission impossible\nstop mission impossible\nhi\n", "how can I help?", whileRunning: program =>
+            {
+                // user and system time of the running program, in clock ticks (a hundredth of a second)
+                Func<long> cpuTicks = () => File.ReadAllText("/proc/" + program.Id + "/stat").Split(' ').Skip(13).Take(2).Sum(ticks => long.Parse(ticks));
+                var before = cpuTicks();
+                Thread.Sleep(1000);
+                Assert.True(cpuTicks() - before < 30, "a player still plays");
+            });
+            Assert.Contains("playing music\nstopping music\nplaying mission impossible theme\nstopping mission impossible theme\nhello there".Replace("\n", Environment.NewLine), output);
         }
     }
 }
