@@ -26,16 +26,16 @@ namespace VrisLightEdition.Tests
 
     public class ProgramTests : IClassFixture<WebStandIn>
     {
-        // Runs `mono VrisLightEdition.exe` in its folder, types the lines and returns what it printed by the time `until` is printed,
-        // after handing the running program to whileRunning.
-        static string run(string typed, string until, string speechInput = null, Action<Process> whileRunning = null)
+        // Runs `mono VrisLightEdition.exe` in its folder with the settings (NAME=value), types the lines and returns what it printed
+        // by the time `until` is printed, after handing the running program to whileRunning.
+        static string run(string typed, string until, Action<Process> whileRunning = null, params string[] settings)
         {
             var startInfo = new ProcessStartInfo("mono", "VrisLightEdition.exe") { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory };
             startInfo.EnvironmentVariables["http_proxy"] = "http://127.0.0.1:8199";
             startInfo.EnvironmentVariables["BROWSER"] = "echo";
-            if (speechInput != null)
+            foreach (var setting in settings)
             {
-                startInfo.EnvironmentVariables["SPEECH_INPUT"] = speechInput;
+                startInfo.EnvironmentVariables[setting.Split('=')[0]] = setting.Substring(setting.IndexOf('=') + 1);
             }
             var output = new StringBuilder();
             var printed = new ManualResetEventSlim();
@@ -63,11 +63,16 @@ namespace VrisLightEdition.Tests
         }
 
         [Fact]
-        public void startPrintsTheBannerAndAnswersAGreeting()
+        public void startPrintsTheBannerSpeaksAndAnswersAGreeting()
         {
-            var output = run("hi\n", "how can I help?");
+            // an espeak-ng that writes down what it is given to speak
+            var speaker = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            File.WriteAllText(Path.Combine(speaker, "espeak-ng"), "#!/bin/sh\ncat >> \"$0.txt\"; echo >> \"$0.txt\"\n");
+            Process.Start("chmod", "+x " + Path.Combine(speaker, "espeak-ng")).WaitForExit();
+            var output = run("hi\n", "how can I help?", null, "PATH=" + speaker + ":" + Environment.GetEnvironmentVariable("PATH"));
             Assert.Contains(@"|_|  |_|\___|_|_|\___/", output);
             Assert.Contains("hello there, how can I help?", output);
+            Assert.Equal("Hello there Max\nhello there, how can I help?\n", File.ReadAllText(Path.Combine(speaker, "espeak-ng.txt")));
         }
 
         [Fact]
@@ -75,7 +80,7 @@ namespace VrisLightEdition.Tests
         {
             var heard = Path.GetTempFileName();
             File.WriteAllLines(heard, new[] { "open the door", "stop music" });
-            var output = run("", "stopping music", heard);
+            var output = run("", "stopping music", null, "SPEECH_INPUT=" + heard);
             Assert.Contains("You> stop music" + Environment.NewLine + "stopping music", output);
             Assert.DoesNotContain("door", output);
         }
