@@ -35,7 +35,8 @@ namespace VrisLightEdition.Tests
             startInfo.EnvironmentVariables["BROWSER"] = "echo";
             foreach (var setting in settings)
             {
-                startInfo.EnvironmentVariables[setting.Split('=')[0]] = setting.Substring(setting.IndexOf('=') + 1);
+                var equals = setting.IndexOf('=');
+                startInfo.EnvironmentVariables[setting.Substring(0, equals)] = setting.Substring(equals + 1);
             }
             var output = new StringBuilder();
             var printed = new ManualResetEventSlim();
