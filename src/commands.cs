@@ -93,20 +93,41 @@ namespace VrisLightEdition
                 return "hello there, how can I help?";
             }else if(spl[0]== "weather" | spl[0] == "3")
             {
-                string wet = new WebClient().DownloadString("http://api.weatherstack.com/current?access_key=YOUR_WEATHERSTACK_ACCESS_KEY&query=cairo").Replace("//n", "").Trim();
-                dynamic data = JsonConvert.DeserializeObject(wet);
-                return "tempreture is "+data["current"]["temperature"]+" and it feels like "+data["current"]["feelslike"] + " while the wind speed is "+data["current"]["wind_speed"] + " kilometers per hour "+ "in cairo";
-            }else if(spl[0]=="calculate" | spl[0] == "4")
+                try
+                {
+                    string wet = new WebClient().DownloadString("http://api.weatherstack.com/current?access_key=YOUR_WEATHERSTACK_ACCESS_KEY&query=cairo").Replace("//n", "").Trim();
+                    dynamic data = JsonConvert.DeserializeObject(wet);
+                    return "tempreture is "+data["current"]["temperature"]+" and it feels like "+data["current"]["feelslike"] + " while the wind speed is "+data["current"]["wind_speed"] + " kilometers per hour "+ "in cairo";
+                }
+                catch (Exception)
+                {
+                    return "sorry, i could not get the weather";
+                }
+            }else if((spl[0]=="calculate" | spl[0] == "4") & spl.Length > 1)
             {
-                string wet = new WebClient().DownloadString("http://api.mathjs.org/v4/?expr="+System.Web.HttpUtility.UrlEncode(spl[1]));
-                return wet;
+                try
+                {
+                    string wet = new WebClient().DownloadString("http://api.mathjs.org/v4/?expr="+System.Web.HttpUtility.UrlEncode(spl[1]));
+                    return wet;
+                }
+                catch (WebException)
+                {
+                    return "sorry, i could not calculate that";
+                }
             }else if(spl[0]=="gm")
             {
-                string wet = new WebClient().DownloadString("http://api.weatherstack.com/current?access_key=YOUR_WEATHERSTACK_ACCESS_KEY&query=cairo").Replace("//n", "").Trim();
-                dynamic data = JsonConvert.DeserializeObject(wet);
-                DateTime bt = DateTime.Now;
-                return "Good morning sir,its "+bt.ToString()+" the weather currently is" + data["current"]["temperature"] + " and it feels like " + data["current"]["feelslike"] + " while the wind speed is " + data["current"]["wind_speed"] + " kilometers per hour ";
-            }else if(spl[0]=="5")
+                try
+                {
+                    string wet = new WebClient().DownloadString("http://api.weatherstack.com/current?access_key=YOUR_WEATHERSTACK_ACCESS_KEY&query=cairo").Replace("//n", "").Trim();
+                    dynamic data = JsonConvert.DeserializeObject(wet);
+                    DateTime bt = DateTime.Now;
+                    return "Good morning sir,its "+bt.ToString()+" the weather currently is" + data["current"]["temperature"] + " and it feels like " + data["current"]["feelslike"] + " while the wind speed is " + data["current"]["wind_speed"] + " kilometers per hour ";
+                }
+                catch (Exception)
+                {
+                    return "sorry, i could not get the weather";
+                }
+            }else if(spl[0]=="5" & spl.Length > 1)
             {
                 var answer = spl.ToList();
                 answer.RemoveAt(0);

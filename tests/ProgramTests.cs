@@ -91,6 +91,9 @@ namespace VrisLightEdition.Tests
         {
             var output = run("what is the weather like\n", "in cairo");
             Assert.Contains("tempreture is 24 and it feels like 25 while the wind speed is 13 kilometers per hour in cairo", output);
+            // with no weather service to reach, it says so and goes on answering
+            output = run("weather\nhi\n", "how can I help?", null, "http_proxy=http://127.0.0.1:9");
+            Assert.Contains("sorry, i could not get the weather" + Environment.NewLine + "hello there", output);
         }
 
         [Fact]
@@ -99,13 +102,17 @@ namespace VrisLightEdition.Tests
             var output = run("gm\n", "kilometers per hour");
             Assert.Contains("Good morning sir,its " + DateTime.Now.ToString("d"), output);
             Assert.Contains("is24 and it feels like 25 while the wind speed is 13 kilometers per hour", output);
+            output = run("gm\nhi\n", "how can I help?", null, "http_proxy=http://127.0.0.1:9");
+            Assert.Contains("sorry, i could not get the weather" + Environment.NewLine + "hello there", output);
         }
 
         [Fact]
         public void calculateAnswersWithTheValue()
         {
-            var output = run("calculate 2+3*4\n4 sqrt(16)/8\n", "0.5");
-            Assert.Contains(Environment.NewLine + "14" + Environment.NewLine + "0.5", output);
+            var output = run("calculate 2+3*4\n4 sqrt(16)/8\ncalculate 2+\ncalculate\n", "here are the results i found");
+            Assert.Contains(Environment.NewLine + "14" + Environment.NewLine + "0.5" + Environment.NewLine + "sorry, i could not calculate that", output);
+            // with nothing to calculate, the line is searched for
+            Assert.Contains("https://www.google.com/search?q=calculate", output);
         }
 
         [Fact]
@@ -129,9 +136,11 @@ namespace VrisLightEdition.Tests
         [Fact]
         public void whoIsAndFiveSearchFacebook()
         {
-            var output = run("who is ada lovelace\n5 x grace hopper\n", "opened facebook for you cheif");
+            var output = run("who is ada lovelace\n5 x grace hopper\n5\n", "here are the results i found");
             Assert.Contains("https://www.facebook.com/search/top/?q=is+ada+lovelace", output);
             Assert.Contains("https://www.facebook.com/search/top/?q=grace+hopper", output);
+            // "5" alone, like "6" to "9" alone, is searched for
+            Assert.Contains("https://www.google.com/search?q=5", output);
         }
 
         [Fact]
