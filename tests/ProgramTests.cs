@@ -146,8 +146,15 @@ namespace VrisLightEdition.Tests
         [Fact]
         public void stopReachesThePlayingMusicAndTheme()
         {
-            var output = run("play music\nstop music\nplay mission impossible\nstop mission impossible\nhi\n", "how can I help?", whileRunning: program =>
+            // Mono's SoundPlayer starts its loop on another thread and undoes a Stop that comes before it: each line comes a moment after the last, as a person says them
+            var output = run("play music\n", "playing music", whileRunning: program =>
             {
+                foreach (var line in new[] { "stop music\n", "play mission impossible\n", "stop mission impossible\n", "hi\n" })
+                {
+                    Thread.Sleep(300);
+                    program.StandardInput.Write(line);
+                }
+                Thread.Sleep(300);
                 // user and system time of the running program, in clock ticks (a hundredth of a second)
                 Func<long> cpuTicks = () => File.ReadAllText("/proc/" + program.Id + "/stat").Split(' ').Skip(13).Take(2).Sum(ticks => long.Parse(ticks));
                 var before = cpuTicks();
