@@ -6,7 +6,7 @@ namespace VrisLightEdition
 {
     class Program
     {
-        public static SpeechSynthesizer syntheizer = new SpeechSynthesizer();
+        public static SpeechSynthesizer synthesizer = new SpeechSynthesizer();
 
         static void Main(string[] args)
         {
@@ -25,20 +25,20 @@ namespace VrisLightEdition
             var gBuilder = new GrammarBuilder();
             gBuilder.Append(choices);
 
-            var grammer = new Grammar(gBuilder);
+            var grammar = new Grammar(gBuilder);
 
-            recognizer.LoadGrammar(grammer);
+            recognizer.LoadGrammar(grammar);
             recognizer.SpeechRecognized += recognizer_SpeechRecognized;
             recognizer.SetInputToDefaultAudioDevice();
-            syntheizer.SetOutputToDefaultAudioDevice();
-            syntheizer.Speak("Hello there Max");
+            synthesizer.SetOutputToDefaultAudioDevice();
+            synthesizer.Speak("Hello there Max");
             recognizer.RecognizeAsync(RecognizeMode.Multiple);
             while (true)
             {
                 var command = Console.ReadLine();
                 var output = commands.getoutput(commands.sortIntoTopics(command));
                 Console.WriteLine(output);
-                syntheizer.Speak(output);
+                synthesizer.Speak(output);
             }
         }
         private static void recognizer_SpeechRecognized(object sender, SpeechRecognizedEventArgs e)
@@ -46,7 +46,7 @@ namespace VrisLightEdition
             var result = commands.getoutput(e.Result.Text);
             Console.WriteLine("You> " + e.Result.Text);
             Console.WriteLine(result);
-            syntheizer.Speak(result);
+            synthesizer.Speak(result);
 
         }
     }

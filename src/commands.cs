@@ -77,16 +77,16 @@ namespace VrisLightEdition
             string[] spl = input.Split(' ');
             if (spl[0] == "search" | spl[0]=="1")
             {
-                var answer = spl.ToList();
-                var trial = String.Join(" ", answer.ToArray());
-                openInBrowser("https://www.google.com/search?q="+System.Web.HttpUtility.UrlEncode(trial));
+                var words = spl.ToList();
+                var query = String.Join(" ", words.ToArray());
+                openInBrowser("https://www.google.com/search?q="+System.Web.HttpUtility.UrlEncode(query));
                 return "here are the results i found";
             }else if(spl[0]=="google" | spl[0] == "2")
             {
-                var answer = spl.ToList();
-                answer.RemoveAt(0);
-                var trial = String.Join(" ", answer.ToArray());
-                openInBrowser("https://www.google.com/search?q=" + System.Web.HttpUtility.UrlEncode(trial));
+                var words = spl.ToList();
+                words.RemoveAt(0);
+                var query = String.Join(" ", words.ToArray());
+                openInBrowser("https://www.google.com/search?q=" + System.Web.HttpUtility.UrlEncode(query));
                 return "opened google for you sir";
             }else if(spl[0]=="hi" | spl[0] == "hello" | spl[0] == "good" | spl[0] == "good")
             {    
@@ -95,8 +95,8 @@ namespace VrisLightEdition
             {
                 try
                 {
-                    string wet = new WebClient().DownloadString("http://api.weatherstack.com/current?access_key=YOUR_WEATHERSTACK_ACCESS_KEY&query=cairo").Replace("//n", "").Trim();
-                    dynamic data = JsonConvert.DeserializeObject(wet);
+                    string json = new WebClient().DownloadString("http://api.weatherstack.com/current?access_key=YOUR_WEATHERSTACK_ACCESS_KEY&query=cairo").Replace("//n", "").Trim();
+                    dynamic data = JsonConvert.DeserializeObject(json);
                     return "tempreture is "+data["current"]["temperature"]+" and it feels like "+data["current"]["feelslike"] + " while the wind speed is "+data["current"]["wind_speed"] + " kilometers per hour "+ "in cairo";
                 }
                 catch (Exception)
@@ -118,8 +118,8 @@ namespace VrisLightEdition
             {
                 try
                 {
-                    string wet = new WebClient().DownloadString("http://api.weatherstack.com/current?access_key=YOUR_WEATHERSTACK_ACCESS_KEY&query=cairo").Replace("//n", "").Trim();
-                    dynamic data = JsonConvert.DeserializeObject(wet);
+                    string json = new WebClient().DownloadString("http://api.weatherstack.com/current?access_key=YOUR_WEATHERSTACK_ACCESS_KEY&query=cairo").Replace("//n", "").Trim();
+                    dynamic data = JsonConvert.DeserializeObject(json);
                     DateTime bt = DateTime.Now;
                     return "Good morning sir,its "+bt.ToString()+" the weather currently is" + data["current"]["temperature"] + " and it feels like " + data["current"]["feelslike"] + " while the wind speed is " + data["current"]["wind_speed"] + " kilometers per hour ";
                 }
@@ -129,20 +129,20 @@ namespace VrisLightEdition
                 }
             }else if(spl[0]=="5" & spl.Length > 1)
             {
-                var answer = spl.ToList();
-                answer.RemoveAt(0);
-                answer.RemoveAt(0);
-                var trial = string.Join(" ", answer.ToArray());
-                openInBrowser("https://www.facebook.com/search/top/?q=" + System.Web.HttpUtility.UrlEncode(trial));
+                var words = spl.ToList();
+                words.RemoveAt(0);
+                words.RemoveAt(0);
+                var query = string.Join(" ", words.ToArray());
+                openInBrowser("https://www.facebook.com/search/top/?q=" + System.Web.HttpUtility.UrlEncode(query));
                 return "opened facebook for you cheif";
             }else if(spl.Length> 1)
             {
                 if ((spl[0] == "who" & spl[1] == "is") | spl[0] == "5")
                 {
-                    var answer = spl.ToList();
-                    answer.RemoveAt(0);
-                    var trial = String.Join(" ", answer.ToArray());
-                    openInBrowser("https://www.facebook.com/search/top/?q=" + System.Web.HttpUtility.UrlEncode(trial));
+                    var words = spl.ToList();
+                    words.RemoveAt(0);
+                    var query = String.Join(" ", words.ToArray());
+                    openInBrowser("https://www.facebook.com/search/top/?q=" + System.Web.HttpUtility.UrlEncode(query));
                     return "opened facebook for you cheif";
                 }
                 else if (spl[0] == "play" & spl[1] == "music" | spl[0]=="6")
@@ -167,17 +167,17 @@ namespace VrisLightEdition
                 }
                 else
                 {
-                    var answer = spl.ToList();
-                    var trial = String.Join(" ", answer.ToArray());
-                    openInBrowser("https://www.google.com/search?q=" + System.Web.HttpUtility.UrlEncode(trial));
+                    var words = spl.ToList();
+                    var query = String.Join(" ", words.ToArray());
+                    openInBrowser("https://www.google.com/search?q=" + System.Web.HttpUtility.UrlEncode(query));
                     return "here are the results i found";
                 }
             }
             else
             {
-                var answer = spl.ToList();
-                var trial = String.Join(" ", answer.ToArray());
-                openInBrowser("https://www.google.com/search?q=" + System.Web.HttpUtility.UrlEncode(trial));
+                var words = spl.ToList();
+                var query = String.Join(" ", words.ToArray());
+                openInBrowser("https://www.google.com/search?q=" + System.Web.HttpUtility.UrlEncode(query));
                 return "here are the results i found";
             }
         }
