@@ -107,8 +107,7 @@ namespace VrisLightEdition
             {
                 try
                 {
-                    string wet = new WebClient().DownloadString("http://api.mathjs.org/v4/?expr="+System.Web.HttpUtility.UrlEncode(spl[1]));
-                    return wet;
+                    return new WebClient().DownloadString("http://api.mathjs.org/v4/?expr="+System.Web.HttpUtility.UrlEncode(spl[1]));
                 }
                 catch (WebException)
                 {
@@ -120,8 +119,7 @@ namespace VrisLightEdition
                 {
                     string json = new WebClient().DownloadString("http://api.weatherstack.com/current?access_key=YOUR_WEATHERSTACK_ACCESS_KEY&query=cairo").Replace("//n", "").Trim();
                     dynamic data = JsonConvert.DeserializeObject(json);
-                    DateTime bt = DateTime.Now;
-                    return "Good morning sir,its "+bt.ToString()+" the weather currently is" + data["current"]["temperature"] + " and it feels like " + data["current"]["feelslike"] + " while the wind speed is " + data["current"]["wind_speed"] + " kilometers per hour ";
+                    return "Good morning sir,its "+DateTime.Now.ToString()+" the weather currently is" + data["current"]["temperature"] + " and it feels like " + data["current"]["feelslike"] + " while the wind speed is " + data["current"]["wind_speed"] + " kilometers per hour ";
                 }
                 catch (Exception)
                 {
